@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.IO;
 
-class PictureManipulation
+public class PictureManipulation
 {
     /// <summary>
 /// Cette méthode est utilisée pour sauvegarder une image au format JPEG en modifiant la possiblité de restauration de celle-ci
