@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -103,36 +104,32 @@ public class PictureManipulationTests
         Assert.InRange(c.B, attendu - 1, attendu);
     }
 
-    [Fact]
-    public void GrayScaleAvecLignesRembourrees()
+    // Largeur 5 : 15 octets de pixels par ligne, donc chaque ligne est rembourrée.
+    static void VerifierChaquePixel(Func<Bitmap, bool> operation, Func<Color, Color> attendu)
     {
         Bitmap original = Bigarree(5, 3);
         Bitmap b = Bigarree(5, 3);
 
-        PictureManipulation.GrayScale(b);
+        operation(b);
 
         for (int y = 0; y < 3; y++)
             for (int x = 0; x < 5; x++)
-            {
-                Color c = original.GetPixel(x, y);
-                int gray = (int)(.299 * c.R + .587 * c.G + .114 * c.B);
-                Assert.Equal(Color.FromArgb(gray, gray, gray).ToArgb(), b.GetPixel(x, y).ToArgb());
-            }
+                Assert.Equal(attendu(original.GetPixel(x, y)).ToArgb(), b.GetPixel(x, y).ToArgb());
+    }
+
+    [Fact]
+    public void GrayScaleAvecLignesRembourrees()
+    {
+        VerifierChaquePixel(PictureManipulation.GrayScale, c =>
+        {
+            int gray = (int)(.299 * c.R + .587 * c.G + .114 * c.B);
+            return Color.FromArgb(gray, gray, gray);
+        });
     }
 
     [Fact]
     public void InvertAvecLignesRembourrees()
     {
-        Bitmap original = Bigarree(5, 3);
-        Bitmap b = Bigarree(5, 3);
-
-        PictureManipulation.Invert(b);
-
-        for (int y = 0; y < 3; y++)
-            for (int x = 0; x < 5; x++)
-            {
-                Color c = original.GetPixel(x, y);
-                Assert.Equal(Color.FromArgb(255 - c.R, 255 - c.G, 255 - c.B).ToArgb(), b.GetPixel(x, y).ToArgb());
-            }
+        VerifierChaquePixel(PictureManipulation.Invert, c => Color.FromArgb(255 - c.R, 255 - c.G, 255 - c.B));
     }
 }
