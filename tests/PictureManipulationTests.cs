@@ -36,11 +36,11 @@ public class PictureManipulationTests
         string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".jpg");
         try
         {
-            Bitmap image = Bigarree(5, 4);
-            PictureManipulation.SauvegardeJpeg(path, ResizeTo(image, 200, 160), 100);
+            Image image = ResizeTo(Bigarree(5, 4), 200, 160);
+            PictureManipulation.SauvegardeJpeg(path, image, 100);
             long grande = new FileInfo(path).Length;
 
-            PictureManipulation.SauvegardeJpeg(path, ResizeTo(image, 200, 160), 10);
+            PictureManipulation.SauvegardeJpeg(path, image, 10);
 
             Assert.True(new FileInfo(path).Length < grande);
             using (Image relue = Image.FromFile(path))
