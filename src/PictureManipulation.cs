@@ -115,9 +115,10 @@ public class PictureManipulation
     {
         // ResizeImage keeps the proportions, so a watermark that is too wide or too tall is shrunk
         // until it fits inside the image.
+        Image waterMarkReduit = null;
         if (waterMark.Width > image.Width || waterMark.Height > image.Height)
         {
-            waterMark = ResizeImage(waterMark, image.Size);
+            waterMark = waterMarkReduit = ResizeImage(waterMark, image.Size);
         }
 
         // bitmap de l'image que l'on est entrain de manipuler
@@ -150,11 +151,14 @@ public class PictureManipulation
             GraphicsUnit.Pixel, attributes);
 
         filterGraph.Dispose(); //libérer les ressources qui sont plus utiles pour ce calcul de couleur.
+        attributes.Dispose();
+        if (waterMarkReduit != null) waterMarkReduit.Dispose();
 
         // The watermark is drawn 2 pixels in from the right edge and 1 pixel up from the bottom.
         // The image passed in is drawn on and returned.
         imageGraph.DrawImage(imageFilter, image.Width - imageFilter.Width - 2, image.Height - imageFilter.Height - 1);
         imageGraph.Dispose(); 
+        imageFilter.Dispose();
         return image;
     }
 
