@@ -154,9 +154,10 @@ public class PictureManipulation
         attributes.Dispose();
         if (waterMarkReduit != null) waterMarkReduit.Dispose();
 
-        // The watermark is drawn 2 pixels in from the right edge and 1 pixel up from the bottom.
+        // The watermark is drawn 2 pixels in from the right edge and 1 pixel up from the bottom,
+        // or against the left or top edge when it is too large to leave that margin.
         // The image passed in is drawn on and returned.
-        imageGraph.DrawImage(imageFilter, image.Width - imageFilter.Width - 2, image.Height - imageFilter.Height - 1);
+        imageGraph.DrawImage(imageFilter, Math.Max(0, image.Width - imageFilter.Width - 2), Math.Max(0, image.Height - imageFilter.Height - 1));
         imageGraph.Dispose(); 
         imageFilter.Dispose();
         return image;

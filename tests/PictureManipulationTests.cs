@@ -81,10 +81,11 @@ public class PictureManipulationTests
     [Fact]
     public void AjouterWaterMarkTropGrandEstReduit()
     {
-        // 40x10 réduit à 20x5, dessiné à y = 10 - 5 - 1 = 4.
+        // 40x10 réduit à 20x5, dessiné à y = 10 - 5 - 1 = 4, sur toute la largeur.
         Bitmap resultat = (Bitmap)PictureManipulation.AjouterWaterMark(Remplie(20, 10, Color.Black), Remplie(40, 10, Color.White));
 
         Assert.InRange(resultat.GetPixel(10, 6).R, 60, 68);
+        Assert.NotEqual(0, resultat.GetPixel(19, 6).R); // le bord réduit est un peu plus pâle
         Assert.Equal(0, resultat.GetPixel(10, 2).R);
     }
 
