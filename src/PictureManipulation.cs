@@ -213,17 +213,17 @@ public class PictureManipulation
         // GDI+ still lies to us - the return format is BGR, NOT RGB.
         Rectangle rectangle = new Rectangle(0, 0, b.Width, b.Height);
         BitmapData dataBitmap = b.LockBits(rectangle, ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-        int padding = dataBitmap.Stride;
+        int stride = dataBitmap.Stride;
         System.IntPtr firstLine = dataBitmap.Scan0;
         unsafe
         {
             byte* scan0 = (byte*)(void*)firstLine;
 
             // Each row in the locked buffer is Stride bytes long, which can be more than Width * 3
-            // because rows are padded. exced is the number of padding bytes skipped after each
+            // because rows are padded. padding is the number of extra bytes skipped after each
             // row. For example, with a width of 5 there are 15 pixel bytes, so a stride of 16
-            // gives exced = 1.
-            int exced = padding - b.Width * 3;
+            // gives padding = 1.
+            int padding = stride - b.Width * 3;
             byte red, green, blue;
             byte gray;
 
@@ -249,7 +249,7 @@ public class PictureManipulation
                     scan0 += 3;
                 }
 
-                scan0 += exced;
+                scan0 += padding;
             }
         }
         // The buffer was locked ReadWrite, so the changed bytes are written back into the bitmap
