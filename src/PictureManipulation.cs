@@ -90,8 +90,7 @@ public class PictureManipulation
         int newHeight = (int)(height * ratio);
 
         //on redimensionne l'image pour respecter les nouvelles dimensions
-        Bitmap image2 = new Bitmap(newWidth, newHeight);
-        Image returnImage = image2;
+        Image returnImage = new Bitmap(newWidth, newHeight);
         Graphics g = Graphics.FromImage(returnImage);
 
         //implémente l'interpolation bicubic qui est le meilleur type d'interpolation pour le redimentionnement
