@@ -72,8 +72,8 @@ public class PictureManipulation
         float heigthRatio = 0;
         float widthRatio = 0;
 
-        widthRatio = (float)grosseur.Width / (float)width;
-        heigthRatio = (float)grosseur.Height / (float)height;
+        widthRatio = (float)grosseur.Width / width;
+        heigthRatio = (float)grosseur.Height / height;
 
         //on garde le plus petit des deux ratios pour conserver les proportions
         if (heigthRatio < widthRatio)
@@ -135,7 +135,7 @@ public class PictureManipulation
         ColorMatrix ImageOpacity = new ColorMatrix();
         // Matrix33 scales the alpha channel, so the watermark is drawn at a quarter of its own
         // opacity.
-        ImageOpacity.Matrix33 = (float)0.25;
+        ImageOpacity.Matrix33 = 0.25f;
 
         //On crée les attributs d'image
         ImageAttributes attributes = new ImageAttributes();
